@@ -30,8 +30,10 @@ namespace NorreVik.Web.Client.Common
             HttpClient httpClient, 
             IConfiguration configuration,
             ILocalStorageService localStorageService, 
-            IHttpClientFactory clientFactory)
+            IHttpClientFactory clientFactory,
+            AuthenticationStateProvider authenticationStateProvider)
         {
+            AuthenticationStateProvider = authenticationStateProvider;
             _configuration = configuration;
             _appSettings = appSettings.Value;
             // Overwrites whatever BaseAddress the options carried with the configuration value
@@ -74,16 +76,15 @@ namespace NorreVik.Web.Client.Common
             var model = new Message<T1>();
 
             // A body containing a brace or bracket is treated as JSON; anything else is returned
-            // as the raw string, which only works when T1 is string.
+            // as the raw string when T1 is string, and read as a JSON value (such as true) otherwise.
             if (stringContent.Contains("{") || stringContent.Contains("["))
             {
                 model.Data = JsonSerializer.Deserialize<T1>(stringContent, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
             else if (!string.IsNullOrEmpty(stringContent.ToString()))
             {
-                // Casting through object throws InvalidCastException unless T1 is string. An empty
-                // body leaves Data at its default.
-                model.Data = (T1)(object)stringContent;
+                // An empty body leaves Data at its default.
+                model.Data = typeof(T1) == typeof(string) ? (T1)(object)stringContent : JsonSerializer.Deserialize<T1>(stringContent);
             }
 
             model.IsSuccess = response.IsSuccessStatusCode;

@@ -1,11 +1,9 @@
 using Blazored.LocalStorage;
 using NorsaTix.API.Models.NorreVik;
-using NorsaTix.API.Models.NorreVik.ViewModels;
 using NorreVik.Web.Client;
 using NorreVik.Web.Client.Components;
 using NorreVik.Web.Client.Components.Modals;
 using NorreVik.Web.Client.ViewModels;
-using NorreVik.Web.Client.ViewModels.NorreVik;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

@@ -1,4 +1,4 @@
-using VeldezaEvents.API.Models.NorreVik;
+using NorsaTix.API.Models.NorreVik;
 using NorreVik.Web.Client.Components;
 using NorreVik.Web.Client.ViewModels;
 using Microsoft.AspNetCore.Components;
@@ -33,8 +33,19 @@ namespace NorreVik.Web.Client.Pages
         public List<ProductSubCategoryModel> productSubCategoryModels = new List<ProductSubCategoryModel>();
         public List<InstitutionModel> institutionModels = new List<InstitutionModel>();
         public string quickView = "";
-        protected override async Task OnInitializedAsync()
+        /// <summary>
+        /// Blazor keeps this instance across both routes, so the ids of the previous route are
+        /// forgotten and the grid is loaded again for each.
+        /// </summary>
+        public override Task SetParametersAsync(ParameterView parameters)
         {
+            CategoryId = 0;
+            SubCategoryId = 0;
+            return base.SetParametersAsync(parameters);
+        }
+        protected override async Task OnParametersSetAsync()
+        {
+            filterModel = new FilterModel();
             // Both ids must be positive before either is applied. A link with only one of them
             // loads the unfiltered list.
             if ((CategoryId > 0) && (SubCategoryId > 0))
@@ -52,7 +63,6 @@ namespace NorreVik.Web.Client.Pages
             // Products are fetched before the lookup lists. Until those lists arrive, the filter
             // panel renders with only its "All" entries.
             await GetAllProducts(filterModel);
-            productTypeModels = await _productViewModels.GetAllProductType();
             productCategoryModels = await _productViewModels.GetproductCategories();
             productSubCategoryModels = await _productViewModels.GetproductSubCategories();
             institutionModels = await _productViewModels.GetInstitutionModels();
@@ -104,7 +114,7 @@ namespace NorreVik.Web.Client.Pages
         protected async Task PagerPageChanged(int page)
         {
             filterModel.PagerNumber = page;
-            orderProductModels = await _productViewModels.GetAllOrderProducts(filterModel);
+            await FetchProduct(filterModel);
         }
 
         /// <summary>
@@ -165,9 +175,12 @@ namespace NorreVik.Web.Client.Pages
                 // Below Code is added as GetImage is not getting the Image source 
                 foreach (OrderProductModel r in orderProductModels)
                 {
-                    // Only id, type, name and the two prices are carried into the new model.
+                    // Only id, type, name, the two prices and the pager's row count and page
+                    // are carried into the new model.
                     OrderProductModel orderProduct = new OrderProductModel();
                     orderProduct.ProductId = r.ProductId;
+                    orderProduct.Totalrows = r.Totalrows;
+                    orderProduct.PageNumber = r.PageNumber;
 
                     orderProduct.ProductType = r.ProductType;
                     orderProduct.ProductName = r.ProductName;

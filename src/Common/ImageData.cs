@@ -1,0 +1,24 @@
+using NorsaTix.API.Models.NorreVik;
+using NorreVik.Web.Client.ViewModels;
+
+namespace NorreVik.Web.Client.Common
+{
+    public static class ImageData
+    {
+        /// <summary>
+        /// The image line's picture as an inline data URI, as Shop's FetchProduct builds it; null
+        /// when there is no line or no image.
+        /// </summary>
+        public static async Task<string> GetDataUri(IProductViewModels productViewModels, ProductImageLineModel line)
+        {
+            var response = line == null ? null : await productViewModels.GetImage(line);
+            if (response == null)
+            {
+                return null;
+            }
+            using var ms = new MemoryStream();
+            await response.CopyToAsync(ms);
+            return "data:image/png;base64," + Convert.ToBase64String(ms.ToArray());
+        }
+    }
+}
