@@ -3,6 +3,7 @@ using NorsaTix.API.Models.NorreVik;
 using NorreVik.Web.Client.Common;
 using Microsoft.Extensions.Logging;
 using System.Linq;
+using System.Text.Json;
 
 namespace NorreVik.Web.Client.ViewModels
 {
@@ -68,10 +69,9 @@ namespace NorreVik.Web.Client.ViewModels
                 basketModels = basketResult;
                 basketModels.Add(basketModel);
 
-                // The grouping key holds basketlines, which is compared by reference in an
-                // anonymous type, so two entries merge only when they share the same basketlines
-                // instance or both have null.
-                basketModels = basketModels.GroupBy(b => new { b.Id, b.StockItemId, b.ProductId, b.Name, b.Price, b.Image, b.VatPercentage, b.basketlines })
+                // The grouping key holds basketlines as JSON text, so two entries whose lines are
+                // equal by value merge, even after the basket has gone through local storage.
+                basketModels = basketModels.GroupBy(b => new { b.Id, b.StockItemId, b.ProductId, b.Name, b.Price, b.Image, b.VatPercentage, basketlines = JsonSerializer.Serialize(b.basketlines) })
                    .Select(g => new BasketModel
                    {
                        Name = g.Key.Name,
@@ -81,7 +81,7 @@ namespace NorreVik.Web.Client.ViewModels
                        Price = g.Key.Price,
                        Image = g.Key.Image,
                        VatPercentage = g.Key.VatPercentage,
-                       basketlines = g.Key.basketlines,
+                       basketlines = g.First().basketlines,
                        Quantity = g.Sum(x => x.Quantity),
                    })
                     .ToList();
