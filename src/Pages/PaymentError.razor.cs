@@ -106,6 +106,7 @@ namespace NorreVik.Web.Client.Pages
                     return;
                 }
 
+                StateHasChanged();
                 //Send notification to sales team
                 _Email = new EmailParameterModel();
                 _Email.EmailParameter = 2;//Notify Stock Keeper
