@@ -32,15 +32,15 @@ namespace NorreVik.Web.Client.Tests
         public void ForgottenPasswordAsksForTheEmailThenMailsTheResetLink()
         {
             var page = Open("/login");
-            page.Find("a.txt2").Click();
+            Press(page, "a.txt2");
             page.WaitForAssertion(() => Assert.Contains("Please enter your email address first.", page.Markup));
 
-            page.Find("#Email").Change("nobody@example.com");
-            page.Find("a.txt2").Click();
+            Enter(page, "#Email", "nobody@example.com");
+            Press(page, "a.txt2");
             page.WaitForAssertion(() => Assert.Contains("No account was found for nobody@example.com", page.Markup));
 
-            page.Find("#Email").Change(ShopperEmail);
-            page.Find("a.txt2").Click();
+            Enter(page, "#Email", ShopperEmail);
+            Press(page, "a.txt2");
             page.WaitForAssertion(() => Assert.Contains("has been sent to " + ShopperEmail, page.Markup));
             Assert.Contains($"link=http://localhost:5000/Passwordreset/{ShopperEmail}/{Store.ResetNumbers[ShopperEmail]}", Assert.Single(Store.Mails));
         }
@@ -49,15 +49,15 @@ namespace NorreVik.Web.Client.Tests
         public void RegisterAddsANewUserAndRefusesATakenEmail()
         {
             var page = Open("/Register");
-            page.Find("#Firstname").Change("Bo");
-            page.Find("#Lastname").Change("Sample");
-            page.Find("#Email").Change(ShopperEmail);
-            page.Find("#Password").Change("Hood-2027");
-            page.Find("form").Submit();
+            Enter(page, "#Firstname", "Bo");
+            Enter(page, "#Lastname", "Sample");
+            Enter(page, "#Email", ShopperEmail);
+            Enter(page, "#Password", "Hood-2027");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.Contains("This email can't be used", page.Markup));
 
-            page.Find("#Email").Change("bo@example.com");
-            page.Find("form").Submit();
+            Enter(page, "#Email", "bo@example.com");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.EndsWith("/login", Navigation.Uri));
             Assert.Equal("Sample", Store.Users.Single(u => u.Email == "bo@example.com").Lastname);
             SignIn("Hood-2027", "bo@example.com");
@@ -65,34 +65,34 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void AccountSidebarShowsTheSignedInUserAndSignsOut()
+        public async Task AccountSidebarShowsTheSignedInUserAndSignsOut()
         {
             var page = Open("/Faqs");
             Assert.NotNull(page.Find("#accountsidebar a[href='/login']"));
-            DisposeComponentsAsync().Wait();
+            await DisposeComponentsAsync();
             SignIn();
 
             page = Open("/Faqs");
-            page.Find(".right-top-bar a[href='']").Click();
+            Press(page, ".right-top-bar a[href='']");
             page.WaitForAssertion(() => Assert.Equal("#accountsidebar", JSInterop.VerifyInvoke("accountsidebar").Arguments.Single()));
             Assert.Contains(ShopperEmail, page.Find("#accountsidebar").TextContent);
-            page.FindAll("#accountsidebar a").Single(a => a.TextContent == "My Addresses").Click();
+            Act(page, () => page.FindAll("#accountsidebar a").Single(a => a.TextContent == "My Addresses").Click());
             page.WaitForAssertion(() => Assert.EndsWith("/Addresses/1", Navigation.Uri));
 
-            page.FindAll("#accountsidebar a").Single(a => a.TextContent == "Sign out").Click();
+            Act(page, () => page.FindAll("#accountsidebar a").Single(a => a.TextContent == "Sign out").Click());
             page.WaitForAssertion(() => Assert.NotNull(page.Find("#accountsidebar a[href='/Register']")));
             Assert.Empty(Storage.Keys.Intersect(new[] { "token", "refreshToken", "email", "userId" }));
         }
 
         [Fact]
-        public void AnExpiredTokenIsRefreshedBeforeTheRequest()
+        public async Task AnExpiredTokenIsRefreshedBeforeTheRequest()
         {
             SignIn();
             var expired = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: new[] { new System.Security.Claims.Claim("email", ShopperEmail) },
                 notBefore: DateTime.UtcNow.AddHours(-2), expires: DateTime.UtcNow.AddHours(-1)));
             Storage["token"] = System.Text.Json.JsonSerializer.Serialize(expired);
 
-            var addresses = Services.GetRequiredService<IAddressViewModels>().GetAllAddress(1).Result;
+            var addresses = await Services.GetRequiredService<IAddressViewModels>().GetAllAddress(1);
 
             Assert.Equal("1 Sample Street", Assert.Single(addresses).Addressline1);
             Assert.NotEqual(expired, Stored<string>("token"));
@@ -100,47 +100,47 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void AnUnauthorizedAnswerSignsTheUserOut()
+        public async Task AnUnauthorizedAnswerSignsTheUserOut()
         {
             SignIn();
             var forged = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: new[] { new System.Security.Claims.Claim("email", ShopperEmail) },
                 expires: DateTime.UtcNow.AddHours(1)));
             Storage["token"] = System.Text.Json.JsonSerializer.Serialize(forged);
 
-            Assert.Null(Services.GetRequiredService<IAddressViewModels>().GetAllAddress(1).Result);
+            Assert.Null(await Services.GetRequiredService<IAddressViewModels>().GetAllAddress(1));
 
             Assert.False(Storage.ContainsKey("token"));
             Assert.False(SignedIn());
         }
 
         [Fact]
-        public void PasswordResetChecksTheRulesAndTheNumberThenSetsTheNewPassword()
+        public async Task PasswordResetChecksTheRulesAndTheNumberThenSetsTheNewPassword()
         {
-            Services.GetRequiredService<IUserViewModels>().SendResetEmail(new() { Email = ShopperEmail }).Wait();
+            await Services.GetRequiredService<IUserViewModels>().SendResetEmail(new() { Email = ShopperEmail });
             var number = Store.ResetNumbers[ShopperEmail];
 
             var page = Open($"/Passwordreset/{ShopperEmail}/{number + 1}");
-            page.Find("form").Submit();
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".validation-message").Count));
-            page.Find("#Password").Change("Gown-2027");
-            page.Find("#Email").Change("Gown-2028");
-            page.Find("form").Submit();
+            Enter(page, "#Password", "Gown-2027");
+            Enter(page, "#Email", "Gown-2028");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.Contains("'ConfirmNewPassword' and 'NewPassword' do not match.", page.Find(".validation-message").TextContent));
 
-            page.Find("#Email").Change("Gown-2027");
-            page.Find("form").Submit();
+            Enter(page, "#Email", "Gown-2027");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.Contains("Reset OTP has been expired", page.Markup));
-            DisposeComponentsAsync().Wait();
+            await DisposeComponentsAsync();
 
             page = Open($"/Passwordreset/{ShopperEmail}/{number}");
-            page.Find("#Password").Change("gown2027");
-            page.Find("#Email").Change("gown2027");
-            page.Find("form").Submit();
+            Enter(page, "#Password", "gown2027");
+            Enter(page, "#Email", "gown2027");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.Contains("Password should contain at least one upper case letter.", page.Markup));
 
-            page.Find("#Password").Change("Gown-2027");
-            page.Find("#Email").Change("Gown-2027");
-            page.Find("form").Submit();
+            Enter(page, "#Password", "Gown-2027");
+            Enter(page, "#Email", "Gown-2027");
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.EndsWith("/login", Navigation.Uri));
             SignIn("Gown-2027");
             Assert.EndsWith("/shop", Navigation.Uri);

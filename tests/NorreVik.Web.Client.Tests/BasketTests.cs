@@ -20,11 +20,11 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void AddingTheSameLineTwiceKeepsOneLineWithTheQuantitiesSummed()
+        public async Task AddingTheSameLineTwiceKeepsOneLineWithTheQuantitiesSummed()
         {
             Fill(Line(1, 35.5m, 1), Line(2, 40m, 1), Line(1, 35.5m, 2));
 
-            var lines = BasketViewModels.GetBasketItems().Result;
+            var lines = await BasketViewModels.GetBasketItems();
 
             Assert.Equal(new[] { (1, 3), (2, 1) }, lines.Select(l => (l.Id, l.Quantity)));
         }
@@ -35,12 +35,12 @@ namespace NorreVik.Web.Client.Tests
             Fill(Line(1, 35.5m, 2), Line(2, 40m, 1));
             var page = Open("/Faqs");
 
-            page.Find("[id=cartnotificationicon]").Click();
+            Press(page, "[id=cartnotificationicon]");
             page.WaitForAssertion(() => Assert.Contains("Total: £111.0", page.Find(".header-cart-total").TextContent));
             Assert.Equal(2, page.FindAll("#basket .header-cart-item").Count);
             page.WaitForAssertion(() => Assert.Equal("#basket", JSInterop.VerifyInvoke("basket").Arguments.Single()));
 
-            page.Find("#basket .header-cart-item-img").Click();
+            Press(page, "#basket .header-cart-item-img");
             page.WaitForAssertion(() =>
             {
                 Assert.Equal("Gown 2", page.Find("#basket .header-cart-item-name").TextContent.Trim());
@@ -48,7 +48,7 @@ namespace NorreVik.Web.Client.Tests
                 Assert.Equal("1", page.Find("[id=cartnotificationicon]").GetAttribute("data-notify"));
             });
 
-            page.Find("#basket .header-cart-buttons a").Click();
+            Press(page, "#basket .header-cart-buttons a");
             page.WaitForAssertion(() => Assert.EndsWith("/Cart", Navigation.Uri));
             JSInterop.VerifyInvoke("closebasketwindow");
         }
@@ -61,39 +61,39 @@ namespace NorreVik.Web.Client.Tests
             page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".table_row").Count));
             Assert.Contains("Size: S", page.Find(".table_row .column-2").TextContent);
 
-            page.Find(".table_row input").Change("4");
-            page.Find("button.bg8").Click();
-            page.WaitForAssertion(() => Assert.Contains("£182.0", page.Find(".mtext-110").TextContent));
-            Assert.Equal(4, BasketViewModels.GetBasketItems().Result[0].Quantity);
+            Enter(page, ".table_row input", "4");
+            Press(page, "button.bg8");
+            page.WaitForAssertion(() => Assert.Equal(4, BasketViewModels.GetBasketItems().Result[0].Quantity));
+            Assert.Contains("£182.0", page.Find(".mtext-110").TextContent);
             Assert.NotNull(page.Find("a[href='/login']"));
 
-            page.FindAll(".table_row button")[0].Click();
+            Act(page, () => page.FindAll(".table_row button")[0].Click());
             page.WaitForAssertion(() => Assert.Single(page.FindAll(".table_row")));
-            page.Find(".table_row button").Click();
+            Press(page, ".table_row button");
             page.WaitForAssertion(() => Assert.Contains("Your cart is empty.", page.Markup));
             Assert.Empty(page.FindAll("button.bg3"));
         }
 
         [Fact]
-        public void CheckoutAsksForAnAddressThenStoresTheOrderEmptiesTheBasketAndGoesToPayment()
+        public async Task CheckoutAsksForAnAddressThenStoresTheOrderEmptiesTheBasketAndGoesToPayment()
         {
             SignIn();
             Fill(Line(1, 35.5m, 2));
             var page = Open("/Cart");
             page.WaitForAssertion(() => Assert.Single(page.FindAll("select option[value='1']")));
 
-            page.Find("button.bg3").Click();
+            Press(page, "button.bg3");
             page.WaitForAssertion(() => Assert.Contains("Please choose a delivery address.", page.Markup));
             Assert.Empty(Store.Orders);
 
-            page.Find("select").Change("1");
-            page.Find("button.bg3").Click();
+            Enter(page, "select", "1");
+            Press(page, "button.bg3");
 
             page.WaitForAssertion(() => Assert.True(Navigation.History.First().Options.ForceLoad));
             var order = Assert.Single(Store.Orders);
             Assert.Equal((1, 1, 2, 71.0m), (order.UserId, order.AddressId, order.OrderStatus, order.Total));
             Assert.Equal(2, Assert.Single(order.OrderLines).Quantity);
-            Assert.Empty(BasketViewModels.GetBasketItems().Result);
+            Assert.Empty(await BasketViewModels.GetBasketItems());
             Assert.Equal($"http://localhost/payment?orderKey=NORREVIK%5E{order.OrderId}&amount=71.0&currency=GBP", Navigation.History.First().Uri);
         }
     }

@@ -85,14 +85,14 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void SendEmailAndUpdateOrderOrderedReturnTheServicesAnswer()
+        public async Task SendEmailAndUpdateOrderOrderedReturnTheServicesAnswer()
         {
             PlaceOrder();
             var orders = Services.GetRequiredService<IOrderViewModels>();
 
-            Assert.False(orders.UpdateOrderOrdered(1, 12m).Result);
-            Assert.True(orders.UpdateOrderOrdered(1, 35.5m).Result);
-            Assert.True(Services.GetRequiredService<IPaymentViewModels>().SendEmail(new EmailParameterModel { EmailParameter = 2 }).Result);
+            Assert.False(await orders.UpdateOrderOrdered(1, 12m));
+            Assert.True(await orders.UpdateOrderOrdered(1, 35.5m));
+            Assert.True(await Services.GetRequiredService<IPaymentViewModels>().SendEmail(new EmailParameterModel { EmailParameter = 2 }));
         }
     }
 }

@@ -9,14 +9,14 @@ namespace NorreVik.Web.Client.Tests
         private List<BasketModel> Basket() => Services.GetRequiredService<IBasketViewModels>().GetBasketItems().Result;
 
         private static void Choose(IRenderedComponent<App> page, int attribute, string option) =>
-            page.FindAll(".js-modal1 select")[attribute].Change(option);
+            Act(page, () => page.FindAll(".js-modal1 select")[attribute].Change(option));
 
         [Fact]
         public void QuickViewRefusesAMissingCombinationAndAddsTheMatchingLine()
         {
             var page = Open("/shop");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
-            page.FindAll(".isotope-item").Single(i => i.QuerySelector("a[href='/product/1']") != null).QuerySelector(".js-show-modal1").Click();
+            Act(page, () => page.FindAll(".isotope-item").Single(i => i.QuerySelector("a[href='/product/1']") != null).QuerySelector(".js-show-modal1").Click());
             page.WaitForAssertion(() => JSInterop.VerifyInvoke("quickmodel"));
             Assert.Contains("show-modal1", page.Find(".js-modal1").ClassName);
             Assert.StartsWith("data:image/png;base64,", page.Find(".js-modal1 img[alt='IMG-PRODUCT']").GetAttribute("src"));
@@ -24,15 +24,16 @@ namespace NorreVik.Web.Client.Tests
 
             Choose(page, 0, "11");
             Choose(page, 1, "22");
-            page.Find(".js-modal1 button.bg1").Click();
+            Press(page, ".js-modal1 button.bg1");
             page.WaitForAssertion(() => Assert.Contains("not available", page.Find(".js-modal1").TextContent));
             Assert.Empty(Basket());
 
             Choose(page, 0, "12");
-            page.Find(".js-modal1 input[name=quantity]").Change("2");
-            page.Find(".js-modal1 button.bg1").Click();
+            Enter(page, ".js-modal1 input[name=quantity]", "2");
+            Press(page, ".js-modal1 button.bg1");
 
-            var line = Assert.Single(Basket());
+            page.WaitForAssertion(() => Assert.Single(Basket()));
+            var line = Basket().Single();
             var expectedLine = Store.Attributes.Where(r => r.StockItemId == 101).GroupBy(r => r.StockItemLineId)
                 .Single(g => g.Any(r => r.AttributeOptionId == 12) && g.Any(r => r.AttributeOptionId == 22));
             Assert.Equal(expectedLine.Key, line.Id);
@@ -54,7 +55,7 @@ namespace NorreVik.Web.Client.Tests
             Assert.Equal("Size: S, Colour: Black", lines[0]);
             Assert.Equal("Size: L, Colour: Navy (unavailable)", lines[3]);
 
-            page.Find(".sec-product-detail button").Click();
+            Press(page, ".sec-product-detail button");
             page.WaitForAssertion(() => Assert.Equal("Bachelor Gown, University of Exampleton", page.Find(".js-modal1 h4").TextContent));
         }
     }

@@ -66,12 +66,28 @@ namespace NorreVik.Web.Client.Tests
         protected IRenderedComponent<Pages.Login> SignIn(string password = ShopperPassword, string email = ShopperEmail)
         {
             var page = Render<Pages.Login>();
-            page.Find("#Email").Change(email);
-            page.Find("#Password").Change(password);
-            page.Find("form").Submit();
+            Enter(page, "#Email", email);
+            Enter(page, "#Password", password);
+            Submit(page, "form");
             page.WaitForAssertion(() => Assert.True(Navigation.Uri.EndsWith("/shop") || page.Markup.Contains("Invalid email or password")));
             return page;
         }
+
+        /// <summary>
+        /// Runs a user's action on the renderer's dispatcher, so that no render comes between
+        /// finding an element and triggering its event.
+        /// </summary>
+        protected static void Act<T>(IRenderedComponent<T> page, Action action) where T : IComponent =>
+            page.InvokeAsync(action).GetAwaiter().GetResult();
+
+        protected static void Enter<T>(IRenderedComponent<T> page, string selector, string value) where T : IComponent =>
+            Act(page, () => page.Find(selector).Change(value));
+
+        protected static void Press<T>(IRenderedComponent<T> page, string selector) where T : IComponent =>
+            Act(page, () => page.Find(selector).Click());
+
+        protected static void Submit<T>(IRenderedComponent<T> page, string selector) where T : IComponent =>
+            Act(page, () => page.Find(selector).Submit());
 
         protected T Stored<T>(string key) => Storage.TryGetValue(key, out var json) ? System.Text.Json.JsonSerializer.Deserialize<T>(json) : default;
 

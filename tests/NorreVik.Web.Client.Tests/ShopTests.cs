@@ -22,11 +22,11 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void LayoutMenusHoldTheCategoriesAndTheBadgeTheBasketCount()
+        public async Task LayoutMenusHoldTheCategoriesAndTheBadgeTheBasketCount()
         {
             var basket = Services.GetRequiredService<IBasketViewModels>();
-            basket.SetBasketItems(new BasketModel { Id = 1, Name = "Bachelor Gown", Price = 35.5m, Quantity = 1 }).Wait();
-            basket.SetBasketItems(new BasketModel { Id = 2, Name = "Bachelor Hood", Price = 25.5m, Quantity = 3 }).Wait();
+            await basket.SetBasketItems(new BasketModel { Id = 1, Name = "Bachelor Gown", Price = 35.5m, Quantity = 1 });
+            await basket.SetBasketItems(new BasketModel { Id = 2, Name = "Bachelor Hood", Price = 25.5m, Quantity = 3 });
 
             var page = Open("/Faqs");
 
@@ -57,17 +57,17 @@ namespace NorreVik.Web.Client.Tests
             var page = Open("/shop");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
 
-            page.Find("a[id='2']").Click();
+            Press(page, "a[id='2']");
             page.WaitForAssertion(() => Assert.Equal(Expected(p => p.CategoryId == 2, ps => ps.OrderBy(p => p.ProductName)).Select(p => p.ProductName), Names(page)));
 
-            page.Find(".filter-col1 select").Change("5");
-            page.Find(".filter-col2 select").Change("3");
-            page.Find(".filter-col5 a").Click();
+            Enter(page, ".filter-col1 select", "5");
+            Enter(page, ".filter-col2 select", "3");
+            Press(page, ".filter-col5 a");
             var shown = Expected(p => p.CategoryId == 2 && p.SubCategoryId == 5 && p.InstitutionId == 3, ps => ps.OrderBy(p => p.ProductName));
             page.WaitForAssertion(() => Assert.Equal(shown.Select(p => p.ProductName), Names(page)));
             Assert.Single(shown);
 
-            page.FindAll(".filter-col5 a")[1].Click();
+            Act(page, () => page.FindAll(".filter-col5 a")[1].Click());
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
             Assert.Equal("0", page.Find(".filter-col1 select").GetAttribute("value"));
         }
@@ -78,14 +78,14 @@ namespace NorreVik.Web.Client.Tests
             var page = Open("/shop");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
 
-            page.Find("#PriceHighToLOw").Click();
+            Press(page, "#PriceHighToLOw");
             var byPrice = Expected(p => true, ps => ps.OrderByDescending(p => p.PriceGBP)).ToList();
             page.WaitForAssertion(() => Assert.Equal(byPrice.Max(p => p.PriceGBP).ToString(), page.Find(".isotope-item .stext-105").TextContent.Trim().TrimStart('£')));
 
-            page.Find("#PriceLowToHigh").Click();
+            Press(page, "#PriceLowToHigh");
             page.WaitForAssertion(() => Assert.Equal(byPrice.Min(p => p.PriceGBP).ToString(), page.Find(".isotope-item .stext-105").TextContent.Trim().TrimStart('£')));
 
-            page.FindAll(".how-pagination1").Single(a => a.TextContent == "2").Click();
+            Act(page, () => page.FindAll(".how-pagination1").Single(a => a.TextContent == "2").Click());
             var pageTwo = Expected(p => true, ps => ps.OrderBy(p => p.PriceGBP)).Skip(20).ToList();
             page.WaitForAssertion(() => Assert.Equal(pageTwo.Count, page.FindAll(".isotope-item").Count));
             AssertImages(page, pageTwo);
@@ -102,7 +102,7 @@ namespace NorreVik.Web.Client.Tests
             var masters = Expected(p => p.CategoryId == 1 && p.SubCategoryId == 2, ps => ps.OrderBy(p => p.ProductName));
             page.WaitForAssertion(() => Assert.Equal(masters.Select(p => p.ProductName), Names(page)));
 
-            page.Find("#mShop a").Click();
+            Press(page, "#mShop a");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
             Assert.EndsWith("/shop", Navigation.Uri);
         }
@@ -116,9 +116,9 @@ namespace NorreVik.Web.Client.Tests
 
             Assert.Equal(new[] { "‹", "3", "4", "5", "6", "7", "›" }, pager.FindAll("a").Select(a => a.TextContent));
             Assert.Equal("5", pager.Find(".active-pagination1").TextContent);
-            pager.FindAll("a").Single(a => a.TextContent == "7").Click();
+            Act(pager, () => pager.FindAll("a").Single(a => a.TextContent == "7").Click());
             Assert.Equal(7, chosen);
-            pager.FindAll("a").First().Click();
+            Act(pager, () => pager.FindAll("a").First().Click());
             Assert.Equal(4, chosen);
 
             pager.Render(p => p.Add(x => x.PageNumber, 10));
