@@ -20,9 +20,9 @@ namespace NorreVik.Web.Client.Tests
             foreach (var (field, value) in new[] { ("Firstname", "Ada"), ("Lastname", "Example"), ("Phone1", "0111"), ("line1", "2 Hood Lane"), ("City", "Sampleford"), ("County", "Testshire"), ("Postcode", "SF1 1AA") })
                 Enter(page, "#" + field, value);
             Submit(page, ".js-modal1 form");
-            page.WaitForAssertion(() => Assert.Equal(2, Store.Addresses.Count(a => a.UserId == 1)));
+            Eventually(() => Assert.Equal(2, Store.Addresses.Count(a => a.UserId == 1)));
             Assert.Equal(("2 Hood Lane", 223), Store.Addresses.Select(a => (a.Addressline1, a.CountryId)).Last());
-            page.WaitForAssertion(() => Assert.Equal(("/Addresses/1", true), (Navigation.History.First().Uri, Navigation.History.First().Options.ForceLoad)));
+            Eventually(() => Assert.Equal(("/Addresses/1", true), (Navigation.History.First().Uri, Navigation.History.First().Options.ForceLoad)));
             await DisposeComponentsAsync();
 
             page = Open("/Addresses/1");
@@ -31,7 +31,7 @@ namespace NorreVik.Web.Client.Tests
             page.WaitForAssertion(() => Assert.Equal("1 Sample Street", page.Find("#line1").GetAttribute("value")));
             Enter(page, "#City", "New Exampleton");
             Submit(page, ".js-modal1 form");
-            page.WaitForAssertion(() => Assert.Equal("New Exampleton", Store.Addresses.Single(a => a.AddressId == 1).City));
+            Eventually(() => Assert.Equal("New Exampleton", Store.Addresses.Single(a => a.AddressId == 1).City));
             Assert.Equal(2, Store.Addresses.Count);
         }
 

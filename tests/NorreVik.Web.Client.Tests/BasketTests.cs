@@ -63,7 +63,7 @@ namespace NorreVik.Web.Client.Tests
 
             Enter(page, ".table_row input", "4");
             Press(page, "button.bg8");
-            page.WaitForAssertion(() => Assert.Equal(4, BasketViewModels.GetBasketItems().Result[0].Quantity));
+            Eventually(() => Assert.Equal(4, BasketViewModels.GetBasketItems().Result[0].Quantity));
             Assert.Contains("£182.0", page.Find(".mtext-110").TextContent);
             Assert.NotNull(page.Find("a[href='/login']"));
 
@@ -89,7 +89,7 @@ namespace NorreVik.Web.Client.Tests
             Enter(page, "select", "1");
             Press(page, "button.bg3");
 
-            page.WaitForAssertion(() => Assert.True(Navigation.History.First().Options.ForceLoad));
+            Eventually(() => Assert.True(Navigation.History.First().Options.ForceLoad));
             var order = Assert.Single(Store.Orders);
             Assert.Equal((1, 1, 2, 71.0m), (order.UserId, order.AddressId, order.OrderStatus, order.Total));
             Assert.Equal(2, Assert.Single(order.OrderLines).Quantity);

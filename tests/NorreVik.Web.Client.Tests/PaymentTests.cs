@@ -28,12 +28,11 @@ namespace NorreVik.Web.Client.Tests
             return Open($"/{path}/{status}?orderKey={Uri.EscapeDataString(OrderKey)}&paymentStatus=AUTHORISED&{amount}=35.5&{currency}=GBP&mac2={mac}");
         }
 
-        private void AssertPage(IRenderedComponent<App> page, string text, string mail) =>
-            page.WaitForAssertion(() =>
-            {
-                Assert.Contains(text, page.Find("h3").TextContent);
-                Assert.Contains(mail, Assert.Single(Store.Mails));
-            });
+        private void AssertPage(IRenderedComponent<App> page, string text, string mail)
+        {
+            page.WaitForAssertion(() => Assert.Contains(text, page.Find("h3").TextContent));
+            Eventually(() => Assert.Contains(mail, Assert.Single(Store.Mails)));
+        }
 
         [Fact]
         public void SuccessWithAValidSignatureConfirmsTheOrderAndMarksItOrdered()

@@ -32,7 +32,7 @@ namespace NorreVik.Web.Client.Tests
             Enter(page, ".js-modal1 input[name=quantity]", "2");
             Press(page, ".js-modal1 button.bg1");
 
-            page.WaitForAssertion(() => Assert.Single(Basket()));
+            Eventually(() => Assert.Single(Basket()));
             var line = Basket().Single();
             var expectedLine = Store.Attributes.Where(r => r.StockItemId == 101).GroupBy(r => r.StockItemLineId)
                 .Single(g => g.Any(r => r.AttributeOptionId == 12) && g.Any(r => r.AttributeOptionId == 22));

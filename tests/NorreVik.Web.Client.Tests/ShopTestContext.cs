@@ -69,7 +69,7 @@ namespace NorreVik.Web.Client.Tests
             Enter(page, "#Email", email);
             Enter(page, "#Password", password);
             Submit(page, "form");
-            page.WaitForAssertion(() => Assert.True(Navigation.Uri.EndsWith("/shop") || page.Markup.Contains("Invalid email or password")));
+            Eventually(() => Assert.True(Navigation.Uri.EndsWith("/shop") || page.Markup.Contains("Invalid email or password")));
             return page;
         }
 
@@ -88,6 +88,27 @@ namespace NorreVik.Web.Client.Tests
 
         protected static void Submit<T>(IRenderedComponent<T> page, string selector) where T : IComponent =>
             Act(page, () => page.Find(selector).Submit());
+
+        /// <summary>
+        /// Waits for what happens after a page's last render, such as the stand-in's data, the
+        /// browser's storage or a navigation.
+        /// </summary>
+        protected static void Eventually(Action assertion)
+        {
+            var until = DateTime.UtcNow + DefaultWaitTimeout;
+            while (true)
+            {
+                try
+                {
+                    assertion();
+                    return;
+                }
+                catch (Exception) when (DateTime.UtcNow < until)
+                {
+                    Thread.Sleep(20);
+                }
+            }
+        }
 
         protected T Stored<T>(string key) => Storage.TryGetValue(key, out var json) ? System.Text.Json.JsonSerializer.Deserialize<T>(json) : default;
 
