@@ -6,8 +6,9 @@ namespace NorreVik.Web.Client.Common
     public static class ImageData
     {
         /// <summary>
-        /// The image line's picture as an inline data URI, as Shop's FetchProduct builds it; null
-        /// when there is no line or no image.
+        /// The image line's picture as an inline data URI; null when there is no line or no image.
+        /// The prefix always says PNG, whatever format the bytes are in. Base64 turns every 3 bytes
+        /// into 4 characters, so a 30,000-byte image becomes a 40,000-character string.
         /// </summary>
         public static async Task<string> GetDataUri(IProductViewModels productViewModels, ProductImageLineModel line)
         {

@@ -1,4 +1,5 @@
 using NorsaTix.API.Models.NorreVik;
+using NorreVik.Web.Client.Common;
 using NorreVik.Web.Client.Components;
 using NorreVik.Web.Client.ViewModels;
 using Microsoft.AspNetCore.Components;
@@ -190,25 +191,17 @@ namespace NorreVik.Web.Client.Pages
                     // images/noimage.jpg in its place.
                     if (r.ProductImageLine != null)
                     {
-                        var imgSource = "";
                         ProductImageLineModel img = new ProductImageLineModel();
                         img.ProductImageId = r.ProductImageLine.ProductImageId;
                         img.FileName = r.ProductImageLine.FileName;
                         img.ProductImageLineId = r.ProductImageLine.ProductImageLineId;
 
-                        MemoryStream ms = new MemoryStream();
                         // Images are requested one at a time, each awaited before the next
                         // product, so page load time grows with the number of products on the
                         // page.
-                        Stream response = await _productViewModels.GetImage(r.ProductImageLine);
-                        if (response != null)
+                        var imgSource = await ImageData.GetDataUri(_productViewModels, r.ProductImageLine);
+                        if (imgSource != null)
                         {
-                            response.CopyTo(ms);
-                            var bytes = ms.ToArray();
-                            // The prefix always says PNG, whatever format the bytes are in. Base64
-                            // turns every 3 bytes into 4 characters, so a 30,000-byte image
-                            // becomes a 40,000-character string.
-                            imgSource = "data:image/png;base64," + Convert.ToBase64String(bytes);
                             img.Content = imgSource;
                             orderProduct.ProductImageLine = img;
                         }
