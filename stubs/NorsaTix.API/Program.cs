@@ -61,8 +61,8 @@ OrderProductModel ToModel(Store s, Product p, int totalrows = 0, int page = 0) =
 var users = app.MapGroup("api/Users");
 users.MapPost("", (UserModel m, Store s) =>
 {
-    var user = s.Users.FirstOrDefault(u => string.Equals(u.Email, m.Email, StringComparison.OrdinalIgnoreCase) && u.Password == m.Password);
-    if (user == null) return new APIResponseModel();
+    var user = s.UserByEmail(m.Email);
+    if (user == null || user.Password != m.Password) return new APIResponseModel();
     var login = Issue(s, user);
     return new APIResponseModel { response = new UserModel { UserId = user.UserId, Firstname = user.Firstname, Lastname = user.Lastname, Email = user.Email, Token = login.Token, RefreshToken = login.RefreshToken } };
 });
@@ -70,7 +70,7 @@ users.MapPost("SaveUser", (UserModel m, Store s) =>
 {
     lock (s)
     {
-        if (string.IsNullOrWhiteSpace(m.Email) || s.Users.Any(u => string.Equals(u.Email, m.Email, StringComparison.OrdinalIgnoreCase))) return false;
+        if (string.IsNullOrWhiteSpace(m.Email) || s.UserByEmail(m.Email) != null) return false;
         m.UserId = s.Users.Max(u => u.UserId) + 1;
         m.Token = m.RefreshToken = null;
         s.Users.Add(m);
@@ -79,7 +79,7 @@ users.MapPost("SaveUser", (UserModel m, Store s) =>
 });
 users.MapPost("ForgotPassword", (ResetPasswordModel m, Store s) =>
 {
-    if (!s.Users.Any(u => string.Equals(u.Email, m.Email, StringComparison.OrdinalIgnoreCase))) return false;
+    if (s.UserByEmail(m.Email) == null) return false;
     var number = RandomNumberGenerator.GetInt32(100000, 1000000);
     lock (s) s.ResetNumbers[m.Email] = number;
     s.Mail(m.Email, $"subject=\"Reset your password\" link={clientAddress}Passwordreset/{m.Email}/{number}");
@@ -89,7 +89,7 @@ users.MapPost("VerifyEmail", (RandomNumberModel m, Store s) =>
     m.Email != null && s.ResetNumbers.TryGetValue(m.Email, out var number) && number == m.RandomNumber);
 users.MapPost("ResetPassword", (ResetPasswordModel m, Store s) =>
 {
-    var user = s.Users.FirstOrDefault(u => string.Equals(u.Email, m.Email, StringComparison.OrdinalIgnoreCase));
+    var user = s.UserByEmail(m.Email);
     if (user == null) return false;
     user.Password = m.NewPassword;
     lock (s) s.ResetNumbers.Remove(m.Email);
@@ -97,7 +97,7 @@ users.MapPost("ResetPassword", (ResetPasswordModel m, Store s) =>
 });
 users.MapPost("RefreshToken", (RefreshRequest m, Store s) =>
 {
-    var user = s.Users.FirstOrDefault(u => string.Equals(u.Email, m.Email, StringComparison.OrdinalIgnoreCase));
+    var user = s.UserByEmail(m.Email);
     if (user == null || m.RefreshToken == null || !s.RefreshTokens.TryGetValue(user.Email, out var issued) || issued != m.RefreshToken)
         return Results.Unauthorized();
     return Results.Ok(Issue(s, user));

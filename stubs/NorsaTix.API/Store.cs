@@ -49,6 +49,10 @@ namespace NorsaTix.API
         public static Store Load(string path) =>
             JsonSerializer.Deserialize<Store>(File.ReadAllText(path))!;
 
+        /// <summary>The user with this email, in any letter case; null when there is none.</summary>
+        public UserModel UserByEmail(string email) =>
+            Users.FirstOrDefault(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase));
+
         public void Mail(string to, string text)
         {
             var line = $"MAIL to={to} {text}";
