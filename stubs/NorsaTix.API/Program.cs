@@ -100,7 +100,8 @@ users.MapPost("RefreshToken", (RefreshRequest m, Store s) =>
     var user = s.UserByEmail(m.Email);
     if (user == null || m.RefreshToken == null || !s.RefreshTokens.TryGetValue(user.Email, out var issued) || issued != m.RefreshToken)
         return Results.Unauthorized();
-    return Results.Ok(Issue(s, user));
+    // The refresh token issued at sign-in stays valid, so requests that refresh at once all succeed.
+    return Results.Ok(new LoginModel { Token = NewToken(user), RefreshToken = issued });
 });
 
 var shop = app.MapGroup("api/OrderProduct");

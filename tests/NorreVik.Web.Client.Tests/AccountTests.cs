@@ -85,17 +85,20 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public async Task AnExpiredTokenIsRefreshedBeforeTheRequest()
+        public async Task AnExpiredTokenIsRefreshedBeforeEachRequestOfAPage()
         {
             SignIn();
+            await Services.GetRequiredService<IOrderViewModels>().SaveOrder(new() { UserId = 1, AddressId = 1, Total = 10m, OrderLines = new() });
             var expired = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken(claims: new[] { new System.Security.Claims.Claim("email", ShopperEmail) },
                 notBefore: DateTime.UtcNow.AddHours(-2), expires: DateTime.UtcNow.AddHours(-1)));
             Storage["token"] = System.Text.Json.JsonSerializer.Serialize(expired);
 
-            var addresses = await Services.GetRequiredService<IAddressViewModels>().GetAllAddress(1);
+            // The layout's menus and the page's orders are requested at once, each after a refresh.
+            var page = Open("/MyOrders");
 
-            Assert.Equal("1 Sample Street", Assert.Single(addresses).Addressline1);
-            Assert.NotEqual(expired, Stored<string>("token"));
+            page.WaitForAssertion(() => Assert.Equal("MR-1", page.Find(".table_row .column-1").TextContent));
+            Assert.Equal(Store.SubCategories.Count, page.FindAll("#mainmenus a[href^='/shop/']").Count);
+            Assert.True(new JwtSecurityTokenHandler().ReadJwtToken(Stored<string>("token")).ValidTo > DateTime.UtcNow);
             Assert.Equal(Store.RefreshTokens[ShopperEmail], Stored<string>("refreshToken"));
         }
 
