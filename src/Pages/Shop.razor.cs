@@ -34,16 +34,6 @@ namespace NorreVik.Web.Client.Pages
         public List<ProductSubCategoryModel> productSubCategoryModels = new List<ProductSubCategoryModel>();
         public List<InstitutionModel> institutionModels = new List<InstitutionModel>();
         public string quickView = "";
-        /// <summary>
-        /// Blazor keeps this instance across both routes, so the ids of the previous route are
-        /// forgotten and the grid is loaded again for each.
-        /// </summary>
-        public override Task SetParametersAsync(ParameterView parameters)
-        {
-            CategoryId = 0;
-            SubCategoryId = 0;
-            return base.SetParametersAsync(parameters);
-        }
         protected override async Task OnParametersSetAsync()
         {
             filterModel = new FilterModel();
