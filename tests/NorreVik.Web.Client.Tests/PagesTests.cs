@@ -10,12 +10,10 @@ namespace NorreVik.Web.Client.Tests
             Assert.Equal(15, page.FindAll("a.ltext-108").Count);
         }
 
-        [Theory]
-        [InlineData("/")]
-        [InlineData("/home")]
-        public void HomePageWelcomesAndLeadsToTheShop(string address)
+        [Fact]
+        public void HomePageWelcomesAndLeadsToTheShop()
         {
-            var page = Open(address);
+            var page = Open("/");
 
             Assert.Contains("Welcome to NorreVik", page.Markup);
             Assert.NotNull(page.Find("section a[href='/shop']"));

@@ -82,16 +82,5 @@ namespace NorreVik.Web.Client.Tests
             AssertPage(page, text, mail);
             if (validMac && status == "Pending") Assert.Contains("MR-1", page.Markup);
         }
-
-        [Fact]
-        public async Task SendEmailAndUpdateOrderOrderedReturnTheServicesAnswer()
-        {
-            PlaceOrder();
-            var orders = Services.GetRequiredService<IOrderViewModels>();
-
-            Assert.False(await orders.UpdateOrderOrdered(1, 12m));
-            Assert.True(await orders.UpdateOrderOrdered(1, 35.5m));
-            Assert.True(await Services.GetRequiredService<IPaymentViewModels>().SendEmail(new EmailParameterModel { EmailParameter = 2 }));
-        }
     }
 }

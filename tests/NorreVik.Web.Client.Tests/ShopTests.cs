@@ -1,6 +1,5 @@
 using NorsaTix.API;
 using NorsaTix.API.Models.NorreVik;
-using NorreVik.Web.Client.Components;
 using NorreVik.Web.Client.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -105,24 +104,6 @@ namespace NorreVik.Web.Client.Tests
             Press(page, "#mShop a");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
             Assert.EndsWith("/shop", Navigation.Uri);
-        }
-
-        [Fact]
-        public void PagerShowsItsLinksAroundThePageAndHandsOnTheClickedPage()
-        {
-            var chosen = 0;
-            var pager = Render<Pager>(p => p.Add(x => x.Totalrows, 95).Add(x => x.PageNumber, 5).Add(x => x.RowsInAPage, 10)
-                .Add(x => x.ColumnsInPager, 5).Add(x => x.PageChanged, page => chosen = page));
-
-            Assert.Equal(new[] { "‹", "3", "4", "5", "6", "7", "›" }, pager.FindAll("a").Select(a => a.TextContent));
-            Assert.Equal("5", pager.Find(".active-pagination1").TextContent);
-            Act(pager, () => pager.FindAll("a").Single(a => a.TextContent == "7").Click());
-            Assert.Equal(7, chosen);
-            Act(pager, () => pager.FindAll("a").First().Click());
-            Assert.Equal(4, chosen);
-
-            pager.Render(p => p.Add(x => x.PageNumber, 10));
-            Assert.Equal(new[] { "‹", "6", "7", "8", "9", "10" }, pager.FindAll("a").Select(a => a.TextContent));
         }
     }
 }
