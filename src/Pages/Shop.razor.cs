@@ -114,6 +114,7 @@ namespace NorreVik.Web.Client.Pages
         /// </summary>
         async Task Filter()
         {
+            filterModel.PagerNumber = 1;
             await FetchProduct(filterModel);
         }
         /// <summary>
@@ -124,6 +125,7 @@ namespace NorreVik.Web.Client.Pages
         {
             await jsRunTime.InvokeVoidAsync("selectOrderBy", "#" + id);
             filterModel.OrderBy = OrderBy;
+            filterModel.PagerNumber = 1;
             await FetchProduct(filterModel);
         }
         /// <summary>
@@ -134,6 +136,7 @@ namespace NorreVik.Web.Client.Pages
         {
             await jsRunTime.InvokeVoidAsync("selectCategory", "#" + CategoryId.ToString());
             filterModel.CategoryId = CategoryId;
+            filterModel.PagerNumber = 1;
             await FetchProduct(filterModel);
         }
         /// <summary>
@@ -150,6 +153,8 @@ namespace NorreVik.Web.Client.Pages
             filterModel.InstituteId = 0;
             filterModel.CategoryId = 0;
             filterModel.SubCategoryId = 0;
+            filterModel.OrderBy = 1;
+            filterModel.PagerNumber = 1;
             await FetchProduct(filterModel);
         }
         /// <summary>

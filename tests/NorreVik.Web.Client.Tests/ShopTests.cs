@@ -72,7 +72,7 @@ namespace NorreVik.Web.Client.Tests
         }
 
         [Fact]
-        public void ShopSortsByPriceAndLoadsPageTwoWithItsImages()
+        public void ShopSortsByPriceLoadsPageTwoWithItsImagesThenFilterAndClearStartAtPageOne()
         {
             var page = Open("/shop");
             page.WaitForAssertion(() => Assert.Equal(20, page.FindAll(".isotope-item").Count));
@@ -89,6 +89,12 @@ namespace NorreVik.Web.Client.Tests
             page.WaitForAssertion(() => Assert.Equal(pageTwo.Count, page.FindAll(".isotope-item").Count));
             AssertImages(page, pageTwo);
             Assert.Equal(new[] { "‹", "1", "2" }, page.FindAll(".how-pagination1").Select(a => a.TextContent));
+
+            // A category picked on page two starts again at page one; Clear filter goes back to name order.
+            Press(page, "a[id='2']");
+            page.WaitForAssertion(() => Assert.Equal(Store.Products.Count(p => p.CategoryId == 2), page.FindAll(".isotope-item").Count));
+            Act(page, () => page.FindAll(".filter-col5 a")[1].Click());
+            page.WaitForAssertion(() => Assert.Equal(Expected(p => true, ps => ps.OrderBy(p => p.ProductName)).Take(20).Select(p => p.ProductName), Names(page)));
         }
 
         [Fact]
