@@ -44,12 +44,13 @@ namespace NorreVik.Web.Client.Pages
                 otpdata.RandomNumber = Convert.ToInt32(id);
                 var validOtp = await userViewModels.VerifyEmail(otpdata);
                 if (!validOtp) { ErrorMessage = "Reset OTP has been expired"; return; }
-                await userViewModels.ResetPassword(ResetPassword);
+                if (!await userViewModels.ResetPassword(ResetPassword)) { ErrorMessage = "Password could not be reset, please try again."; return; }
                 _navigationManager.NavigateTo("/login", false, false);
             }
             catch (Exception ex)
             {
                 Log.Error(ex.Message);
+                ErrorMessage = "Password could not be reset, please try again.";
             }
         }
 

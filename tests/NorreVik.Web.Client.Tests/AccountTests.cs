@@ -122,7 +122,14 @@ namespace NorreVik.Web.Client.Tests
             await Services.GetRequiredService<IUserViewModels>().SendResetEmail(new() { Email = ShopperEmail });
             var number = Store.ResetNumbers[ShopperEmail];
 
-            var page = Open($"/Passwordreset/{ShopperEmail}/{number + 1}");
+            var page = Open($"/Passwordreset/{ShopperEmail}/code");
+            Enter(page, "#Password", "Gown-2027");
+            Enter(page, "#Email", "Gown-2027");
+            Submit(page, "form");
+            page.WaitForAssertion(() => Assert.Contains("Password could not be reset", page.Markup));
+            await DisposeComponentsAsync();
+
+            page = Open($"/Passwordreset/{ShopperEmail}/{number + 1}");
             Submit(page, "form");
             page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".validation-message").Count));
             Enter(page, "#Password", "Gown-2027");
