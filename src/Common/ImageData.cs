@@ -12,7 +12,7 @@ namespace NorreVik.Web.Client.Common
         /// </summary>
         public static async Task<string> GetDataUri(IProductViewModels productViewModels, ProductImageLineModel line)
         {
-            var response = line == null ? null : await productViewModels.GetImage(line);
+            using var response = line == null ? null : await productViewModels.GetImage(line);
             if (response == null)
             {
                 return null;

@@ -67,7 +67,7 @@ namespace NorreVik.Web.Client.Pages
             {
                 EmailParameterModel emailParameterModel = new EmailParameterModel();
                 var externalMacSecret = _configuration.GetValue<string>("MacSecret");
-                var internalMacSecretVariable = new HMACSHA256(Encoding.ASCII.GetBytes(externalMacSecret)); // "Hash_Message_Authentication_Code_Generation_Algorithm_ASCII_Format"
+                using var internalMacSecretVariable = new HMACSHA256(Encoding.ASCII.GetBytes(externalMacSecret)); // "Hash_Message_Authentication_Code_Generation_Algorithm_ASCII_Format"
                 var input = String.Format("{0}:{1}:{2}:{3}", orderKey, paymentAmount, paymentCurrency, paymentStatus);
                 var internalMacSignature = BitConverter.ToString(internalMacSecretVariable.ComputeHash(Encoding.ASCII.GetBytes(input))).Replace("-", "").ToLower(); // "Generated_Message_Authentication_Code"
 
@@ -116,8 +116,7 @@ namespace NorreVik.Web.Client.Pages
         private async Task Failure()
         {
             orderId = 0;
-            MatchCollection matches = Regex.Matches(orderKey, @"\d+");
-            orderId = Int32.Parse(matches[0].Value);
+            int.TryParse(Regex.Match(orderKey ?? "", @"\d+").Value, out orderId);
             EmailParameterModel emailParameterModel = new EmailParameterModel();
             emailParameterModel = new EmailParameterModel();
             emailParameterModel.EmailParameter = 3;

@@ -72,7 +72,7 @@ namespace NorreVik.Web.Client.Pages
                 //Check if the request is secure
                 string macSecret = _configuration.GetValue<string>("MacSecret");
                 IsSuccess = true;
-                HMACSHA256 hmac = new HMACSHA256(Encoding.ASCII.GetBytes(macSecret));
+                using HMACSHA256 hmac = new HMACSHA256(Encoding.ASCII.GetBytes(macSecret));
                 string text = $"{orderKey}:{orderAmount}:{orderCurrency}";
 #pragma warning disable CA1308 // Normalize strings to uppercase
                 var hash = BitConverter.ToString(hmac.ComputeHash(Encoding.ASCII.GetBytes(text))).Replace("-", "").ToLower();
@@ -110,6 +110,7 @@ namespace NorreVik.Web.Client.Pages
                 //Send notification to sales team
                 _Email = new EmailParameterModel();
                 _Email.EmailParameter = 2;//Notify Stock Keeper
+                _Email.Id = orderId;
                 _Email.ToEmailAddress = "sales.team@shop.example";
                 await _paymentViewModels.SendEmail(_Email);
             }
