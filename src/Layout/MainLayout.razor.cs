@@ -131,6 +131,7 @@ namespace NorreVik.Web.Client.Layout
             builder.OpenElement(49, "a");
             builder.AddAttribute(50, "href", "#");
             builder.AddAttribute(51, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => SelectMenu("/home", "mHome")));
+            builder.AddEventPreventDefaultAttribute(192, "onclick", true);
             builder.AddAttribute(52, CssScope);
             builder.AddContent(53, "Home");
             builder.CloseElement();
@@ -282,7 +283,7 @@ namespace NorreVik.Web.Client.Layout
             builder.OpenElement(142, "div");
             builder.AddAttribute(143, "class", "right-top-bar flex-w h-full");
             builder.AddAttribute(144, CssScope);
-            builder.AddMarkupContent(145, "<a href=\"#\" class=\"flex-c-m p-lr-10 trans-04\" b-vundtlxemz>Help & FAQs</a>");
+            builder.AddMarkupContent(145, "<a href=\"/Faqs\" class=\"flex-c-m p-lr-10 trans-04\" b-vundtlxemz>Help & FAQs</a>");
             builder.OpenElement(146, "a");
             builder.AddAttribute(147, "href", "");
             builder.AddAttribute(148, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => MyAccount()));
