@@ -54,7 +54,6 @@ namespace NorreVik.Web.Client.Common
             if (content != null)
             {
                 requestMessage.Content = CreateHttpContent(content);
-                CreateHttpContent(content);
             }
 
             requestMessage.Method = method;
@@ -81,7 +80,7 @@ namespace NorreVik.Web.Client.Common
             {
                 model.Data = JsonSerializer.Deserialize<T1>(stringContent, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
             }
-            else if (!string.IsNullOrEmpty(stringContent.ToString()))
+            else if (!string.IsNullOrEmpty(stringContent))
             {
                 // An empty body leaves Data at its default.
                 model.Data = typeof(T1) == typeof(string) ? (T1)(object)stringContent : JsonSerializer.Deserialize<T1>(stringContent);
@@ -130,7 +129,6 @@ namespace NorreVik.Web.Client.Common
             if (content != null)
             {
                 requestMessage.Content = CreateHttpContent(content);
-                CreateHttpContent(content);
             }
             requestMessage.Method = method;
             requestMessage.RequestUri = requestUrl;
@@ -142,10 +140,10 @@ namespace NorreVik.Web.Client.Common
             }
             response.EnsureSuccessStatusCode();
 
-            var stringContent = await response.Content.ReadAsStreamAsync();
+            var streamContent = await response.Content.ReadAsStreamAsync();
             var model = new Message<T1>()
             {
-                Data = (T1)(object)stringContent,
+                Data = (T1)(object)streamContent,
                 IsSuccess = response.IsSuccessStatusCode,
                 ReturnMessage = response.ReasonPhrase
             };
@@ -213,7 +211,7 @@ namespace NorreVik.Web.Client.Common
         {
             var token = refreshRequest.AccessToken;
 
-            var jsonToken = new JwtSecurityTokenHandler();
+            var tokenHandler = new JwtSecurityTokenHandler();
 
             if (string.IsNullOrEmpty(token))
             {
@@ -222,7 +220,7 @@ namespace NorreVik.Web.Client.Common
            
             // ReadToken only decodes the JWT and does not validate its signature. A token that
             // cannot be parsed throws here.
-            var expirationTimeUTC = (jsonToken.ReadToken(token) as JwtSecurityToken).ValidTo;
+            var expirationTimeUTC = (tokenHandler.ReadToken(token) as JwtSecurityToken).ValidTo;
             var currentUTC = DateTime.UtcNow;
 
             if (expirationTimeUTC < currentUTC)
@@ -232,14 +230,13 @@ namespace NorreVik.Web.Client.Common
                 var endpointUriBuilder = new UriBuilder(endpoint);
                 // This goes through the same client, so it carries the expired bearer header set
                 // earlier.
-                var usserResult = await _httpClient.PostAsync(endpointUriBuilder.Uri.ToString(), CreateHttpContent(refreshRequest));
+                var refreshResponse = await _httpClient.PostAsync(endpointUriBuilder.Uri.ToString(), CreateHttpContent(refreshRequest));
 
                 // A failed refresh throws, so the original request is never sent.
-                usserResult.EnsureSuccessStatusCode();
+                refreshResponse.EnsureSuccessStatusCode();
 
-                var obj = await Task.FromResult(JsonSerializer.Deserialize<LoginModel>(await usserResult.Content.ReadAsStringAsync(), new JsonSerializerOptions
-                    { PropertyNameCaseInsensitive = true }));
-                return obj;
+                return JsonSerializer.Deserialize<LoginModel>(await refreshResponse.Content.ReadAsStringAsync(), new JsonSerializerOptions
+                    { PropertyNameCaseInsensitive = true });
             }
 
             return null;
