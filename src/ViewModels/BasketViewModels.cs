@@ -45,10 +45,8 @@ namespace NorreVik.Web.Client.ViewModels
         /// </summary>
         public async Task<bool> SetBasketItems(BasketModel model)
         {
-            BasketModel basketModel = new BasketModel();
+            BasketModel basketModel = model;
             List<BasketModel> basketModels = new List<BasketModel>();
-
-            basketModel = model;
 
             var basketResult = await _localStorageService.GetItemAsync<List<BasketModel>>("Basket");
             if (basketResult == null)

@@ -37,9 +37,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/GetAllCountries";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<CountryModel>, FilterModel>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<CountryModel>, FilterModel>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }

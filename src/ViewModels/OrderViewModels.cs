@@ -37,9 +37,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = $"api/OrderProduct/SaveOrder";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<string, OrderModel>(getCompaniesUrl, model, HttpMethod.Post);
+                var response = await _apiClient.SendAsync<string, OrderModel>(requestUrl, model, HttpMethod.Post);
                 return response.Data;
 
             }
@@ -63,9 +63,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = $"api/Order/getAllUserOrders/{UserId}";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<OrderModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<OrderModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -91,9 +91,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = string.Create(CultureInfo.InvariantCulture, $"api/Order/UpdateOrderOrdered/{OrderId}/{Total}");
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<bool, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<bool, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -117,9 +117,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = $"api/Order/getorder/{OrderId}";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<OrderModel, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<OrderModel, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }

@@ -37,9 +37,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/SendEmail/";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<bool, EmailParameterModel>(getCompaniesUrl, model, HttpMethod.Post);
+                var response = await _apiClient.SendAsync<bool, EmailParameterModel>(requestUrl, model, HttpMethod.Post);
                 return response.Data;
 
             }

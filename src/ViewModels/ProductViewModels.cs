@@ -39,9 +39,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getAllorderproduct";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<OrderProductModel>, FilterModel>(getCompaniesUrl, filterModel, HttpMethod.Post);
+                var response = await _apiClient.SendAsync<List<OrderProductModel>, FilterModel>(requestUrl, filterModel, HttpMethod.Post);
                 return response.Data;
 
             }
@@ -61,9 +61,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getAlltypes";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<ProductTypeModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<ProductTypeModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -86,9 +86,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getProduct/" + id;
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<OrderProductModel, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<OrderProductModel, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -112,9 +112,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getStockItemAttributes/" + id;
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<StockItemProductAttributeModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<StockItemProductAttributeModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -134,9 +134,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getallcategories";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync <List<ProductCategoryModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync <List<ProductCategoryModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -156,9 +156,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getallsubcategories";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<ProductSubCategoryModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<ProductSubCategoryModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -178,9 +178,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getallInstitutes";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<InstitutionModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<InstitutionModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }
@@ -204,9 +204,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/productimage";
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.GetStreamSendAsync<Stream, ProductImageLineModel>(getCompaniesUrl, model, HttpMethod.Post);
+                var response = await _apiClient.GetStreamSendAsync<Stream, ProductImageLineModel>(requestUrl, model, HttpMethod.Post);
                 return response.Data;
 
             }
@@ -230,9 +230,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getProductImagelines/" + Id;
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<ProductImageLineModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<ProductImageLineModel>, string>(requestUrl, null, HttpMethod.Get);
                 if (response.Data != null)
                 {
                     return response.Data;
@@ -263,9 +263,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getstockitemlines/" + StockItemId;
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<StockItemLineModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<StockItemLineModel>, string>(requestUrl, null, HttpMethod.Get);
                 if (response.Data != null)
                 { return response.Data; }
                 else { return new List<StockItemLineModel>(); }
@@ -292,9 +292,9 @@ namespace NorreVik.Web.Client.ViewModels
                 var url = "api/OrderProduct/getStockItemAttributesByStockLineId/" + StockItemLineId;
 
                 var parameters = $"";
-                var getCompaniesUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
+                var requestUrl = _apiClient.CreateRequestUri(string.Format(CultureInfo.InvariantCulture, url), parameters);
 
-                var response = await _apiClient.SendAsync<List<StockItemProductAttributeModel>, string>(getCompaniesUrl, null, HttpMethod.Get);
+                var response = await _apiClient.SendAsync<List<StockItemProductAttributeModel>, string>(requestUrl, null, HttpMethod.Get);
                 return response.Data;
 
             }

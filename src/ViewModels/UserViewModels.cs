@@ -39,9 +39,9 @@ namespace NorreVik.Web.Client.ViewModels
             {
                 UserModel _model = new UserModel();
                 APIResponseModel _resp = new APIResponseModel();
-                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users", Array.Empty<object>());
+                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users");
                 string queryParams = "";
-                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, 0, "1");
+                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, (int)EndPointTypes.Web, "1");
                 _resp = (await _apiClient.SendAsync<APIResponseModel, UserModel>(uri, model, HttpMethod.Post)).Data;
 
                 // The null-forgiving operator does not guard here; a null Data throws and is
@@ -50,7 +50,7 @@ namespace NorreVik.Web.Client.ViewModels
                 {
                     // The payload is re-serialized to text and parsed again into UserModel.
                     // Case-insensitive matching lets camelCase JSON fill PascalCase properties.
-                    _model = (UserModel)JsonSerializer.Deserialize<UserModel>(_resp.response!.ToString()!, new JsonSerializerOptions()
+                    _model = JsonSerializer.Deserialize<UserModel>(_resp.response!.ToString()!, new JsonSerializerOptions()
                     {
                         PropertyNameCaseInsensitive = true
                     })!;
@@ -71,10 +71,9 @@ namespace NorreVik.Web.Client.ViewModels
         {
             try
             {
-                APIResponseModel _resp = new APIResponseModel();
-                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/SaveUser", Array.Empty<object>());
+                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/SaveUser");
                 string queryParams = "";
-                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, 0, "1");
+                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, (int)EndPointTypes.Web, "1");
                 // Convert.ToBoolean accepts "true" or "false" in any letter case and treats a null
                 // body as false. Any other text throws FormatException, which is caught below, so
                 // the method returns false.
@@ -95,12 +94,11 @@ namespace NorreVik.Web.Client.ViewModels
         {
             try
             {
-                APIResponseModel _resp = new APIResponseModel();
-                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/ForgotPassword", Array.Empty<object>());
+                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/ForgotPassword");
                 string queryParams = "";
-                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, 0, "1");
-                bool archived = Convert.ToBoolean((await _apiClient.SendAsync<string, ResetPasswordModel>(uri, model, HttpMethod.Post)).Data);
-                return archived;
+                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, (int)EndPointTypes.Web, "1");
+                bool success = Convert.ToBoolean((await _apiClient.SendAsync<string, ResetPasswordModel>(uri, model, HttpMethod.Post)).Data);
+                return success;
             }
             catch (Exception ex)
             {
@@ -116,12 +114,11 @@ namespace NorreVik.Web.Client.ViewModels
         {
             try
             {
-                APIResponseModel _resp = new APIResponseModel();
-                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/VerifyEmail", Array.Empty<object>());
+                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/VerifyEmail");
                 string queryParams = "";
-                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, 0, "1");
-                bool resetEmailSuccess = Convert.ToBoolean((await _apiClient.SendAsync<string, RandomNumberModel>(uri, model, HttpMethod.Post)).Data);
-                return resetEmailSuccess;
+                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, (int)EndPointTypes.Web, "1");
+                bool verified = Convert.ToBoolean((await _apiClient.SendAsync<string, RandomNumberModel>(uri, model, HttpMethod.Post)).Data);
+                return verified;
             }
             catch (Exception ex)
             {
@@ -137,9 +134,9 @@ namespace NorreVik.Web.Client.ViewModels
         {
             try
             {
-                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/ResetPassword", Array.Empty<object>());
+                string endPoint = string.Format(CultureInfo.InvariantCulture, "api/Users/ResetPassword");
                 string queryParams = "";
-                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, 0, "1");
+                Uri uri = _apiClient.CreateRequestUri(endPoint, queryParams, (int)EndPointTypes.Web, "1");
                 bool success = Convert.ToBoolean((await _apiClient.SendAsync<string, ResetPasswordModel>(uri, model, HttpMethod.Post)).Data);
                 return success;
             }
