@@ -40,14 +40,14 @@ namespace NorreVik.Web.Client.Components
         /// Countries load before the model so the select has options for its CountryId. "new"
         /// starts a blank address; any other addressId must parse as an int, or int.Parse throws.
         /// </summary>
-        public async Task Open(string UsrId, string addressId)
+        public async Task Open(string userId, string addressId)
         {
             await jsRunTime.InvokeVoidAsync("showquickmodel");
 
             Countries = await _countryViewModels.GetAllCountries();
 
-            // Convert.ToInt32 gives 0 for a null UsrId and throws on non-numeric text.
-            UserId = Convert.ToInt32(UsrId);
+            // Convert.ToInt32 gives 0 for a null userId and throws on non-numeric text.
+            UserId = Convert.ToInt32(userId);
 
             if (addressId == "new")
             {

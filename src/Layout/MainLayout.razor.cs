@@ -107,7 +107,7 @@ namespace NorreVik.Web.Client.Layout
 
             builder.OpenElement(31, "a");
             builder.AddAttribute(32, "href", "/home");
-            builder.AddAttribute(33, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, click));
+            builder.AddAttribute(33, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ReloadHome));
             builder.AddEventPreventDefaultAttribute(34, "onclick", true);
             builder.AddAttribute(35, "class", "logo");
             builder.AddAttribute(36, CssScope);
@@ -162,7 +162,7 @@ namespace NorreVik.Web.Client.Layout
                 // Subcategories are grouped under their category by ProductCategoryId. A category
                 // with no matching subcategories still gets an empty nested list. A subcategory
                 // whose ProductCategoryId matches no category is never shown.
-                foreach (var subCategory in productSubCategoryModels.Where(categoryid => categoryid.ProductCategoryId == category.ProductCategoryId).ToList())
+                foreach (var subCategory in productSubCategoryModels.Where(s => s.ProductCategoryId == category.ProductCategoryId).ToList())
                 {
                     if (subCategory != null)
                     {
@@ -448,7 +448,7 @@ namespace NorreVik.Web.Client.Layout
         /// The logo forces a full reload. That restarts the app and re-runs OnInitializedAsync, so
         /// the menus and count are fetched fresh and Home is active again.
         /// </summary>
-        protected void click()
+        protected void ReloadHome()
         {
             NavigationManager.NavigateTo("/home", true);
         }

@@ -61,38 +61,37 @@ namespace NorreVik.Web.Client.Pages
 
         string ValidatePassword(string password)
         {
-            string newPass = password;
             ErrorMessage = string.Empty;
 
-            if (string.IsNullOrWhiteSpace(newPass)) { throw new Exception("Password should not be empty"); }
+            if (string.IsNullOrWhiteSpace(password)) { throw new Exception("Password should not be empty"); }
             var hasNumber = new Regex(@"[0-9]+");
             var hasUpperChar = new Regex(@"[A-Z]+");
-            var hasMinimum15Chars = new Regex(@"^.{8,15}$");
+            var has8To15Chars = new Regex(@"^.{8,15}$");
             var hasLowerChar = new Regex(@"[a-z]+");
             var hasSymbols = new Regex(@"[!@#$%^&*()_+=\[{\]};:<>|./?,-]");
 
-            if (!hasLowerChar.IsMatch(newPass))
+            if (!hasLowerChar.IsMatch(password))
             {
                 ErrorMessage = "Password should contain at least one lower case letter.";
                 return ErrorMessage;
             }
-            else if (!hasUpperChar.IsMatch(newPass))
+            else if (!hasUpperChar.IsMatch(password))
             {
                 ErrorMessage = "Password should contain at least one upper case letter.";
                 return ErrorMessage;
             }
-            else if (!hasMinimum15Chars.IsMatch(newPass))
+            else if (!has8To15Chars.IsMatch(password))
             {
                 ErrorMessage = "Password should not be lesser than 8 or greater than 15 characters.";
                 return ErrorMessage;
             }
-            else if (!hasNumber.IsMatch(newPass))
+            else if (!hasNumber.IsMatch(password))
             {
                 ErrorMessage = "Password should contain at least one numeric value.";
                 return ErrorMessage;
             }
 
-            else if (!hasSymbols.IsMatch(newPass))
+            else if (!hasSymbols.IsMatch(password))
             {
                 ErrorMessage = "Password should contain at least one special case character.";
                 return ErrorMessage;

@@ -294,17 +294,17 @@ namespace NorreVik.Web.Client.Pages
             builder.AddMarkupContent(44, "\r\n                                        All\r\n                                    ");
             builder.CloseElement();
             builder.CloseElement();
-            foreach (ProductCategoryModel thisdata in productCategoryModels)
+            foreach (ProductCategoryModel category in productCategoryModels)
             {
                 builder.OpenElement(45, "li");
                 builder.AddAttribute(46, "class", "p-b-6");
                 builder.OpenElement(47, "a");
                 builder.AddAttribute(48, "href", "#");
-                builder.AddAttribute(49, "id", thisdata.ProductCategoryId);
+                builder.AddAttribute(49, "id", category.ProductCategoryId);
                 builder.AddAttribute(50, "class", "filter-link stext-106 trans-04");
-                builder.AddAttribute(51, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CategoryFilter(thisdata.ProductCategoryId, thisdata.ProductCategoryName)));
+                builder.AddAttribute(51, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => CategoryFilter(category.ProductCategoryId, category.ProductCategoryName)));
                 builder.AddEventPreventDefaultAttribute(52, "onclick", true);
-                builder.AddContent(53, thisdata.ProductCategoryName);
+                builder.AddContent(53, category.ProductCategoryName);
                 builder.CloseElement();
                 builder.CloseElement();
             }
