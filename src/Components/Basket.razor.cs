@@ -11,8 +11,6 @@ namespace NorreVik.Web.Client.Components
         public async Task Open()
         {
 
-            basketModel = new List<BasketModel>();
-
             basketModel = await _basketViewModels.GetBasketItems();
 
             // The total is a stored field, not computed at render, so it must be redone after
@@ -28,8 +26,6 @@ namespace NorreVik.Web.Client.Components
         {
 
             await _basketViewModels.RemoveItemFromBasket(id);
-
-            basketModel = new List<BasketModel>();
 
             basketModel = await _basketViewModels.GetBasketItems();
 

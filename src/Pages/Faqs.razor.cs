@@ -8,7 +8,7 @@ namespace NorreVik.Web.Client.Pages
     /// Route template is the only way this page is reached; changing it breaks any link pointing at
     /// /Faqs.
     /// </summary>
-    [Route($"/Faqs")]
+    [Route("/Faqs")]
     public class Faqs : ComponentBase
     {
         /// <summary>

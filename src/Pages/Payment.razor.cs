@@ -118,7 +118,6 @@ namespace NorreVik.Web.Client.Pages
             orderId = 0;
             int.TryParse(Regex.Match(orderKey ?? "", @"\d+").Value, out orderId);
             EmailParameterModel emailParameterModel = new EmailParameterModel();
-            emailParameterModel = new EmailParameterModel();
             emailParameterModel.EmailParameter = 3;
             emailParameterModel.Id = orderId;
             emailParameterModel.ToEmailAddress = "sales.notify@shop.example";

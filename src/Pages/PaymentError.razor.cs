@@ -50,9 +50,8 @@ namespace NorreVik.Web.Client.Pages
                 }
                 else
                 {
-                    EmailParameterModel _Email = new EmailParameterModel();
                     //Send notification to sales team
-                    _Email = new EmailParameterModel();
+                    EmailParameterModel _Email = new EmailParameterModel();
                     _Email.EmailParameter = 3;//Payment
                     _Email.ToEmailAddress = "sales.team@shop.example";
                     await _paymentViewModels.SendEmail(_Email);
