@@ -115,7 +115,6 @@ namespace NorreVik.Web.Client.Pages
         }
         private async Task Failure()
         {
-            orderId = 0;
             int.TryParse(Regex.Match(orderKey ?? "", @"\d+").Value, out orderId);
             EmailParameterModel emailParameterModel = new EmailParameterModel();
             emailParameterModel.EmailParameter = 3;
